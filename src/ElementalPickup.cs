@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class ElementalPickup : MonoBehaviour {
+		public Transform playerTarget;
+		Transform myTransform;
+		public ElementalType _elementType = ElementalType.Fire;
+	// Use this for initialization
+	void Start () {
+		myTransform = transform;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(playerTarget)
+		{
+			PlayerMove tempPlayMove = playerTarget.gameObject.GetComponent<PlayerMove>();
+			if(tempPlayMove.doAction)
+			{
+				// Sends this pickup's transform to every BallGrab receiver on the player, each
+				// frame the player's doAction flag is set.
+				playerTarget.gameObject.BroadcastMessage ("BallGrab", myTransform, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+	void OnTriggerEnter(Collider other)
+	{
+		if(other.collider.CompareTag("Player"))
+		{
+			// This is the only place playerTarget is assigned in this class.
+			playerTarget = other.transform;
+		}
+	}
+}

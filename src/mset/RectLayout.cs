@@ -1,0 +1,3 @@
+using UnityEngine;
+
+namespace mset{ public enum Corner {TopLeft, TopRight, BottomLeft, BottomRight} }
