@@ -149,7 +149,7 @@ public class WeaponControl : MonoBehaviour
 	{
 		//----------------------Full Auto-----------------------
 
-	if(_shootSwitchType==ShootSwitchType.FullAuto)
+	if(_shootSwitchType==ShootSwitchType.Auto)
 	{	
 		// Fires every time the cooldown ends while the button is held.
 		if(Input.GetMouseButton(0)&&fireTimer==0)
