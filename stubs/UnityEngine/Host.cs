@@ -17,6 +17,8 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.frameCount = 0;
 			Random.seed = 0;
+			Screen.width = 1024;
+			Screen.height = 768;
 			Input.held.Clear();
 			Input.axes.Clear();
 			Input.EndFrame();
