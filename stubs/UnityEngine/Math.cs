@@ -58,8 +58,7 @@ namespace UnityEngine
 
 		public static float Angle(Vector3 a, Vector3 b)
 		{
-			float m = a.magnitude * b.magnitude;
-			return m < 1e-10f ? 0 : (float)(Math.Acos(Mathf.Clamp(Dot(a, b) / m, -1, 1)) * Mathf.Rad2Deg);
+			return (float)Math.Atan2(Cross(a, b).magnitude, Dot(a, b)) * Mathf.Rad2Deg;
 		}
 
 		// Turns the direction and eases the length together.
@@ -67,7 +66,7 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp(t, 0, 1);
 			Vector3 axis = Cross(a, b);
-			if (axis.sqrMagnitude < 1e-12f) return Lerp(a, b, t);
+			if (axis.sqrMagnitude < 1e-10f) return Lerp(a, b, t);
 			Vector3 dir = Quaternion.AngleAxis(Angle(a, b) * t, axis) * a.normalized;
 			return dir * (a.magnitude + (b.magnitude - a.magnitude) * t);
 		}
