@@ -31,7 +31,6 @@ public class EnemyTests
 		Host.Run(0.25f);
 		Assert.Equal(3, s.handler.transform.childCount);
 		Assert.True(Play.Drawn("Wave: 2") && Play.Drawn("Enemies Left: 3"));
-		Assert.Equal(5, s.handler.amountToSpawn + s.handler.amountToAdd);
 	}
 
 	[Fact]

@@ -90,6 +90,9 @@ public class PlayerTests
 		Play.Axis("Vertical", 1, 1.5f);
 		Input.held.Clear();
 		Assert.Equal(5, AudioSource.heard.Count(h => h.clip.name == "StepConcrete" && h.volume == 0.3f));
+		GameObject.FindGameObjectsWithTag("Concrete")[0].tag = "Wood";
+		Play.Axis("Vertical", 1, 0.5f);
+		Assert.Equal(1, Play.Heard("StepWood"));
 
 		Play.Tap("Jump");
 		Assert.Equal(1, Play.Heard("Jump"));

@@ -26,9 +26,9 @@ namespace UnityEngine
 			AudioSource.heard.Clear();
 		}
 
-		public static T Prefab<T>(T original) where T : Object
+		public static GameObject Prefab(GameObject original)
 		{
-			(original as GameObject ?? ((Component)(Object)original).gameObject).prefab = true;
+			original.prefab = true;
 			return original;
 		}
 

@@ -265,7 +265,7 @@ namespace UnityEngine
 		// Set by the host for repeatable runs.
 		public static int seed { set { rng = new System.Random(value); } }
 
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + rng.Next((1 << 24) + 1) / (float)(1 << 24) * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 
 		public static Vector2 insideUnitCircle
