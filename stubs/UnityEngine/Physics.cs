@@ -164,8 +164,9 @@ namespace UnityEngine
 		internal void Simulate(float dt)
 		{
 			if (useGravity) velocity += Physics.gravity * dt;
-			var mine = Physics.Solid().Where(c => c.attachedRigidbody == this).ToList();
-			var others = Physics.Solid().Except(mine).ToList();
+			var solid = Physics.Solid();
+			var mine = solid.Where(c => c.attachedRigidbody == this).ToList();
+			var others = solid.Except(mine).ToList();
 			var now = new HashSet<Collider>();
 			for (int i = 0; i < 3; i++)
 			{
