@@ -170,9 +170,10 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			var before = transform.Subtree().SelectMany(t => t.gameObject.components.OfType<Behaviour>()).Where(b => b.live).ToList();
+			var behaviours = transform.Subtree().SelectMany(t => t.gameObject.components.OfType<Behaviour>()).ToList();
+			var before = behaviours.Where(b => b.live).ToList();
 			activeSelf = value;
-			foreach (Behaviour b in transform.Subtree().SelectMany(t => t.gameObject.components.OfType<Behaviour>()).ToList())
+			foreach (Behaviour b in behaviours)
 				if (b.live && !before.Contains(b))
 				{
 					bool woke = b.awoken;
