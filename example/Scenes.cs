@@ -252,7 +252,6 @@ public class GameScene
 		s.window.plank = Prefab("Plank");
 		s.window.planksSpawn = new[] { Obj("PlankSpawn", window.transform, 0, 0.5f, 0).transform, Obj("PlankSpawn", window.transform, 0, 0, 0).transform, Obj("PlankSpawn", window.transform, 0, -0.5f, 0).transform };
 		s.window.repairSpawn = Obj("RepairSpawn", window.transform, 2, -1, -1).transform;
-		s.window.repairSpawn.localRotation = Quaternion.Euler(0, 90, 0);
 
 		// The zombies: spawn points, the handler and the prefab it clones.
 		Obj("ZombieSpawn", null, 0, 1, 20, "ZombieSpawn");

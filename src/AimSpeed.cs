@@ -37,7 +37,7 @@ public class AimSpeed : MonoBehaviour
 		ml.frameCounter=frameValue;
 		ml2.frameCounter=frameValue;
 
-		// frameValue has no clamp here. The look scripts clamp their own frameCounter to 1..30.
+		// frameValue has no clamp here. The look scripts clamp their own frameCounter to 2..30.
 		if(Input.GetButtonDown("Crouch"))
 		{
 			frameValue-=1;

@@ -29,11 +29,9 @@ public class DelayExplosion : MonoBehaviour {
 	
 	void Explode()
 	{
-		Ray explosionRay = new Ray( transform.position ,Vector3.up);
-		// Sweeps a sphere of rayRadius upward from the fuse position and collects everything it
-		// touches.
-		RaycastHit[] rh = Physics.SphereCastAll(explosionRay, rayRadius);
-		foreach(RaycastHit r in rh)
+		// Collects every collider on thisMask within rayRadius of the fuse position.
+		Collider[] rh = Physics.OverlapSphere(transform.position, rayRadius, thisMask);
+		foreach(Collider r in rh)
 		{
 			if(r.collider)
 			{
@@ -45,8 +43,8 @@ public class DelayExplosion : MonoBehaviour {
 				if(r.rigidbody)				
 				{					
 					Vector3 dir = r.transform.position - transform.position;
-					r.collider.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, r.point, ForceMode.Impulse);
-					r.collider.SendMessage("SendPos", r.point, SendMessageOptions.DontRequireReceiver);
+					r.collider.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, r.ClosestPointOnBounds(transform.position), ForceMode.Impulse);
+					r.collider.SendMessage("SendPos", r.ClosestPointOnBounds(transform.position), SendMessageOptions.DontRequireReceiver);
 					r.collider.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
 					Destroy(gameObject);
 				}

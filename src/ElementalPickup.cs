@@ -26,8 +26,14 @@ public class ElementalPickup : MonoBehaviour {
 	{
 		if(other.collider.CompareTag("Player"))
 		{
-			// This is the only place playerTarget is assigned in this class.
 			playerTarget = other.transform;
+		}
+	}
+	void OnTriggerExit(Collider other)
+	{
+		if(other.collider.CompareTag("Player"))
+		{
+			playerTarget = null;
 		}
 	}
 }

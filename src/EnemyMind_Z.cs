@@ -210,6 +210,8 @@ public class EnemyMind_Z : MonoBehaviour
 
 		if(players.Count > 0)
 		{
+			_navAgent.Resume();
+			_anim.SetBool("scratch", false);
 			if(currentTarget)
 			{
 				if(currentTarget.gameObject.tag != "Player")

@@ -196,8 +196,8 @@ public class FootSteps : MonoBehaviour
 	
 	void Update ()
 	{
-		// Gated on crouching so it matches PlayerMove, which does not jump while crouching.
-		if(Input.GetButtonDown("Jump")&&!_pMove.crouching)
+		// Gated like PlayerMove, which does not jump while crouching or with control or jumping off.
+		if(Input.GetButtonDown("Jump")&&!_pMove.crouching&&_pMove.canControl&&_pMove.canJump)
 		{
 			audio.clip=jumpingSounds[Random.Range(0,jumpingSounds.Length)];
 			audio.volume=0.3f;

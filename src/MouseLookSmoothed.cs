@@ -55,7 +55,7 @@ public class MouseLookSmoothed : MonoBehaviour
 	{
 		// The Range attribute only limits the inspector. Other scripts such as AimSpeed set this
 		// value directly, so it is clamped here.
-		frameCounter=Mathf.Clamp(frameCounter,1,30);
+		frameCounter=Mathf.Clamp(frameCounter,2,30);
 	}
 	
 	void LateUpdate ()
@@ -80,6 +80,7 @@ public class MouseLookSmoothed : MonoBehaviour
 		rotAverageX=0f;
 		
 		rotationY += Input.GetAxisRaw("Mouse Y") * sensitivityY;
+		rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 		rotationX += Input.GetAxisRaw("Mouse X") * sensitivityX;
 
 		rotArrayY.Add (rotationY);
@@ -162,6 +163,7 @@ public class MouseLookSmoothed : MonoBehaviour
 		{
 			rotationY += -Input.GetAxisRaw("Xbox360ControllerRightY") * sensitivityY;
 		}
+		rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 		rotArrayY.Add (rotationY);
 		
 		if (rotArrayY.Count >= frameCounter) {
@@ -184,7 +186,7 @@ public class MouseLookSmoothed : MonoBehaviour
 	public static float ClampAngle(float angle,float min,float max)
 	{
 		// C# % keeps the sign, so 400 becomes 40 and -400 becomes -40 before the min..max clamp.
-		// The stored rotation totals themselves are not wrapped.
+		// The stored yaw total itself is not wrapped.
 		angle = angle % 360;
 		if ((angle >= -360F) && (angle <= 360F)) {
 			if (angle < -360F) {

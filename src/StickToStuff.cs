@@ -66,4 +66,11 @@ public class StickToStuff : MonoBehaviour {
 			playerTarget = other.transform;
 		}
 	}
+	void OnTriggerExit(Collider other)
+	{
+		if(other.collider.CompareTag("Player"))
+		{
+			playerTarget = null;
+		}
+	}
 }

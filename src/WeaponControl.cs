@@ -84,8 +84,9 @@ public class WeaponControl : MonoBehaviour
 					fireTimer=0;
 		}
 
-		// An empty clip skips all firing, so a press then does nothing.
-		if(currentAmmoClip>0)
+		// An empty clip skips all firing, so a press then does nothing; a release still ends a
+		// burst.
+		if(currentAmmoClip>0||Input.GetMouseButtonUp(0))
 		{
 			CalculateShooting();
 		}
@@ -160,7 +161,7 @@ public class WeaponControl : MonoBehaviour
 
 			audio.PlayOneShot(shootSound);
 			
-			GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.localRotation) as GameObject;
+			GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.rotation) as GameObject;
 			
 			CamShakeObj.Shake=0.2f;
 			WepShakeObj.Shake=0.2f;
@@ -186,7 +187,7 @@ public class WeaponControl : MonoBehaviour
 			
 			audio.PlayOneShot(shootSound);
 			
-			GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.localRotation) as GameObject;
+			GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.rotation) as GameObject;
 			
 			CamShakeObj.Shake=0.2f;
 			WepShakeObj.Shake=0.2f;
@@ -217,7 +218,7 @@ public class WeaponControl : MonoBehaviour
 				
 				audio.PlayOneShot(shootSound);
 				
-				GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.localRotation) as GameObject;
+				GameObject instMuzzleFlash = Instantiate(muzzleFlash,muzzlePoint.position,muzzlePoint.rotation) as GameObject;
 				
 				//Fire
 				if(shotty==true)

@@ -39,6 +39,7 @@ public class WeaponMovement: MonoBehaviour
         // The local pose at start-up is the hip position the weapon returns to whenever it is not
         // aiming.
         currentPos = myTransform.localPosition;
+        currentRot = myTransform.localRotation;
     }
 
     // Update is called once per frame
@@ -48,9 +49,8 @@ public class WeaponMovement: MonoBehaviour
 
         if (hasScope)
         {
-            // Scope turns on once the weapon's distance from its parent origin is within 0.01 of
-            // the aim pose's distance; only lengths are compared, not direction.
-            if (transform.localPosition.magnitude >= aimingPos.magnitude - 0.01f)
+            // Scope turns on once the weapon is within 0.01 of the aim pose.
+            if (Vector3.Distance(transform.localPosition, aimingPos) <= 0.01f)
             {
                 scopeOn = true;
             }
@@ -114,9 +114,9 @@ public class WeaponMovement: MonoBehaviour
             PosY = currentPos.y;
             PosZ = currentPos.z;
 
-            RotX = currentRot.x;
-            RotY = currentRot.y;
-            RotZ = currentRot.z;
+            RotX = currentRot.eulerAngles.x;
+            RotY = currentRot.eulerAngles.y;
+            RotZ = currentRot.eulerAngles.z;
         }
 
 

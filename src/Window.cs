@@ -91,7 +91,7 @@ public class Window : MonoBehaviour {
 				{
 				tempPlankOut = Instantiate(plank, repairSpawn.position, repairSpawn.rotation) as GameObject;
 				}
-				else if(tempPlankOut.transform.position != planksSpawn[planksSpawn.Length - planksMissing].position && 
+				else if(tempPlankOut.transform.position != planksSpawn[planksSpawn.Length - planksMissing].position || 
 					tempPlankOut.transform.rotation != planksSpawn[planksSpawn.Length - planksMissing].rotation)
 				{
 					tempPlankOut.transform.position = Vector3.Slerp(tempPlankOut.transform.position, 

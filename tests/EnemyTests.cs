@@ -55,6 +55,11 @@ public class EnemyTests
 		Assert.Empty(mind.players);
 		Assert.Equal("Scratch", mind._anim.state);
 		Assert.False(mind._navAgent.hasPath);
+
+		s.status.isDown = false;
+		s.status.health = 100;
+		s.player.transform.position = mind.transform.position + new Vector3(0, 0, -5);
+		RunUntil(() => mind._aiState == EnemyMind_Z.AIState.AttackPlayer, 4);
 	}
 
 	[Fact]

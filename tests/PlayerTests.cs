@@ -56,6 +56,8 @@ public class PlayerTests
 		Assert.Equal(3.5f, s.player.transform.eulerAngles.y, 2);
 		Play.Axis("Mouse Y", 1, 1);
 		Assert.Equal(300, s.lookY.transform.localEulerAngles.x, 1);
+		Play.Axis("Mouse Y", -1, 0.1f);
+		Assert.Equal(319.25f, s.lookY.transform.localEulerAngles.x, 1);
 
 		Play.Tap("R Bumper");
 		Assert.Equal(3.6f, s.aimSpeed.MainSensativity, 4);
@@ -75,6 +77,12 @@ public class PlayerTests
 		Host.Step();
 		Assert.Equal(2.5f, s.lookX.sensitivityX);
 		Assert.Equal(2.5f, s.lookY.sensitivityY);
+
+		s = GameScene.Build();
+		s.aimSpeed.enabled = false;
+		s.lookY.frameCounter = 1;
+		Play.Axis("Mouse Y", 1, 0.1f);
+		Assert.False(float.IsNaN(s.lookY.transform.localEulerAngles.x));
 	}
 
 	[Fact]

@@ -113,7 +113,9 @@ public class WeaponTests
 	[Fact]
 	public void AimEasesTheScopedWeaponAndSwayDriftsBack()
 	{
-		GameScene s = Play.Scene();
+		GameScene s = GameScene.Build();
+		s.rifle.transform.localRotation = Quaternion.Euler(0, 5, 0);
+		Host.Step();
 		Play.Hold(1, 1);
 		Assert.Equal(s.rifleAim.aimingPos, s.rifle.transform.localPosition);
 		Assert.True(s.rifleAim.GunCam.activeSelf);
@@ -122,6 +124,10 @@ public class WeaponTests
 		Assert.Equal(new Vector3(0.3f, -0.3f, 0.6f), s.rifle.transform.localPosition);
 		Assert.False(s.rifleAim.GunCam.activeSelf);
 		Assert.True(s.rifleAim.LensesToHide.activeSelf);
+		Assert.Equal(Quaternion.Euler(0, 5, 0), s.rifle.transform.localRotation);
+		s.rifleAim.aimingPos = new Vector3(0, -0.2f, 0.4f);
+		Host.Step();
+		Assert.False(s.rifleAim.GunCam.activeSelf);
 
 		Play.Axis("Mouse X", 20, 0.1f);
 		Assert.True(s.sway.transform.localPosition.x > 0.01f);
@@ -156,6 +162,9 @@ public class WeaponTests
 
 		s.player.transform.position = new Vector3(0, 1, 0);
 		GameObject zombie = Play.Zombie(s, 6);
+		Rigidbody overhead = GameScene.Obj("Overhead", null, 0, 30, 3, "Flesh").AddComponent<Rigidbody>();
+		overhead.gameObject.AddComponent<BoxCollider>();
+		overhead.useGravity = false;
 		s.lethal.throwForce = 3;
 		Play.Hold(0.5f, 2);
 		Assert.True(s.lethal.gameObject.activeSelf);
@@ -167,6 +176,7 @@ public class WeaponTests
 		Host.Run(4);
 		Assert.False(grenade);
 		Assert.True(zombie.GetComponent<EnemyStats>().health <= 0);
+		Assert.Equal(Vector3.zero, overhead.velocity);
 		Assert.NotEqual(0, s.crate.transform.position.x + 3, 2);
 		Assert.Equal(1, Play.Heard("Explosion"));
 	}
@@ -200,7 +210,14 @@ public class WeaponTests
 		Assert.True(thrown.transform.parent.CompareTag("Flesh"));
 		Assert.Equal(1, Play.Heard("AxeFlesh"));
 
-		s.player.transform.position = thrown.transform.position - new Vector3(0, 0, 0.9f);
+		Vector3 beside = thrown.transform.position - new Vector3(0, 0, 0.9f);
+		s.player.transform.position = beside;
+		Host.Run(0.1f);
+		s.player.transform.position = new Vector3(0, 1, 0);
+		Host.Run(0.1f);
+		Play.Hold(0.1f, KeyCode.E);
+		Assert.True(thrown);
+		s.player.transform.position = beside;
 		Host.Run(0.1f);
 		Play.Hold(0.1f, KeyCode.E);
 		Host.Step();
@@ -219,6 +236,10 @@ public class WeaponTests
 	public void ElementalBallSkinsTheWeaponAndShotsCarryIt()
 	{
 		GameScene s = Play.Scene();
+		Play.Axis("Horizontal", 1, 0.6f);
+		Play.Axis("Horizontal", -1, 0.6f);
+		Play.Hold(0.6f, KeyCode.E);
+		Assert.True(s.ball);
 		Play.Axis("Horizontal", 1, 0.6f);
 		Play.Hold(0.6f, KeyCode.E);
 		Assert.False(s.ball);

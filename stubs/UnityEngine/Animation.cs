@@ -145,12 +145,12 @@ namespace UnityEngine
 		{
 			destination = target;
 			hasPath = true;
-			stopped = false;
 			Advance(0);
 			return true;
 		}
 
 		public void Stop() { stopped = true; }
+		public void Resume() { stopped = false; }
 		public void ResetPath() { hasPath = false; }
 
 		internal void Advance(float dt)

@@ -8,13 +8,6 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	}
-
 	public struct RaycastHit
 	{
 		public Collider collider;
@@ -74,6 +67,13 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 				if (a.min[i] + Math.Min(0, offset[i]) >= b.max[i] - 1e-4f || a.max[i] + Math.Max(0, offset[i]) <= b.min[i] + 1e-4f) return false;
 			return true;
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			var box = Box();
+			for (int i = 0; i < 3; i++) position[i] = Mathf.Clamp(position[i], box.min[i], box.max[i]);
+			return position;
 		}
 
 		internal bool Moves { get { return attachedRigidbody || this is CharacterController; } }
@@ -232,20 +232,10 @@ namespace UnityEngine
 			return hit.collider;
 		}
 
-		// Every solid collider within radius of the ray.
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius)
+		// Every solid collider on a layer in the mask whose box lies within radius of position.
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int mask)
 		{
-			var hits = new List<RaycastHit>();
-			foreach (Collider c in Solid())
-			{
-				var box = c.Box();
-				float t = Math.Max(0, Vector3.Dot((box.min + box.max) / 2 - ray.origin, ray.direction));
-				Vector3 p = ray.origin + ray.direction * t, q = p;
-				for (int i = 0; i < 3; i++) q[i] = Mathf.Clamp(p[i], box.min[i], box.max[i]);
-				if ((p - q).magnitude <= radius)
-					hits.Add(new RaycastHit { collider = c, point = q, normal = (p - q).normalized, distance = t });
-			}
-			return hits.ToArray();
+			return Solid().Where(c => (mask >> c.gameObject.layer & 1) != 0 && (c.ClosestPointOnBounds(position) - position).magnitude <= radius).ToArray();
 		}
 
 		// The physics step: bodies move, then triggers that start or stop overlapping a body or a
