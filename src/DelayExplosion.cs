@@ -43,8 +43,9 @@ public class DelayExplosion : MonoBehaviour {
 				if(r.rigidbody)				
 				{					
 					Vector3 dir = r.transform.position - transform.position;
-					r.collider.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, r.ClosestPointOnBounds(transform.position), ForceMode.Impulse);
-					r.collider.SendMessage("SendPos", r.ClosestPointOnBounds(transform.position), SendMessageOptions.DontRequireReceiver);
+					Vector3 point = r.ClosestPointOnBounds(transform.position);
+					r.collider.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, point, ForceMode.Impulse);
+					r.collider.SendMessage("SendPos", point, SendMessageOptions.DontRequireReceiver);
 					r.collider.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
 					Destroy(gameObject);
 				}
