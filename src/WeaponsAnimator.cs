@@ -188,11 +188,10 @@ public class WeaponsAnimator : MonoBehaviour
 
     void WeaponParentAnims()
     {
-        // v holds the Horizontal axis and h the Vertical one; movement counts beyond 0.2 on
-        // either.
-        float v = Input.GetAxis("Horizontal");
-        float h = Input.GetAxis("Vertical");
-        if (v > 0.2f || v < -0.2f || h > 0.2f || h < -0.2f)
+        // Movement counts beyond 0.2 on either axis.
+        float h = Input.GetAxis("Horizontal");
+        float v = Input.GetAxis("Vertical");
+        if (h > 0.2f || h < -0.2f || v > 0.2f || v < -0.2f)
         {
             if (!running)
             {
@@ -261,7 +260,7 @@ public class WeaponsAnimator : MonoBehaviour
             ads = false;
         }
 
-        if (h > 0.2f)
+        if (v > 0.2f)
         {
             // running is only re-evaluated while pushing forward past 0.2; otherwise it keeps its
             // value.
