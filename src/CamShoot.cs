@@ -61,10 +61,8 @@ public class CamShoot : MonoBehaviour {
 		}
 	}
 	
-	public void ShootOut(float d)
+	public void ShootOut(float distance)
 	{
-		float ray = d;	
-
 		Vector3 rayDir = myTransform.forward; 
 		
 		// Each axis of the forward vector is offset by up to ±spFactor. For example, 0.05 on x and
@@ -73,7 +71,7 @@ public class CamShoot : MonoBehaviour {
 		rayDir.y += Random.Range( -spFactor , spFactor);
 		rayDir.z += Random.Range( -spFactor , spFactor);
 		
-		if(Physics.Raycast(myTransform.position, rayDir, out hit, ray, lMask))
+		if(Physics.Raycast(myTransform.position, rayDir, out hit, distance, lMask))
 		{
 		if(hit.collider)
 		{
@@ -113,10 +111,8 @@ public class CamShoot : MonoBehaviour {
 			}
 		}
 	}
-	public void ShootOutM(float d)
+	public void ShootOutM(float distance)
 	{
-		float ray = d;	
-		
 		Vector3 rayDir = myTransform.forward;
 		
 		// One raycast per pellet, each with its own spread; a pellets value of 0 fires nothing.
@@ -128,7 +124,7 @@ public class CamShoot : MonoBehaviour {
 			rayDir.y += Random.Range( -spFactor , spFactor);
 			rayDir.z += Random.Range( -spFactor , spFactor);
 
-			if(Physics.Raycast(myTransform.position, rayDir, out hit, ray, lMask))
+			if(Physics.Raycast(myTransform.position, rayDir, out hit, distance, lMask))
 			{
 		if(hit.collider)
 		{
@@ -169,7 +165,7 @@ public class CamShoot : MonoBehaviour {
 			// The small offset along the normal keeps the decal from flickering into the surface.
 			// Parenting keeps it on moving targets.
 			GameObject tempBh = Instantiate(bullerHole, hit.point + hit.normal * decalOffset 
-			                                  , Quaternion.LookRotation(hit.normal, new Vector3(0,1,0))) as GameObject;
+			                                  , Quaternion.LookRotation(hit.normal, Vector3.up)) as GameObject;
 			tempBh.transform.parent = hit.transform;	
 		}
 	}			
