@@ -169,7 +169,7 @@ public class EnemyMind_Z : MonoBehaviour
 							
 					_anim.MatchTarget(new Vector3(currentTarget.position.x,currentTarget.position.y + .3f,currentTarget.position.z), 
                           currentTarget.rotation,AvatarTarget.LeftHand,
-                          new MatchTargetWeightMask(new Vector3(1,1,1),0.08f),.0123f,.3f);
+                          new MatchTargetWeightMask(Vector3.one,0.08f),.0123f,.3f);
 
 					// Leaving vault needs both the clip near its end and SetPassed having been
 					// called, presumably by an animation event; without that call the enemy stays

@@ -50,12 +50,12 @@ public class StickToStuff : MonoBehaviour {
 			if(other.rigidbody)
 			{
 				myTransform.parent = other.transform;
-				myTransform.localScale = new Vector3(1,1,1);
+				myTransform.localScale = Vector3.one;
 			}
 			else
 			{
 				myTransform.parent = other.transform.root;	
-				myTransform.localScale = new Vector3(1,1,1);				
+				myTransform.localScale = Vector3.one;				
 			}			
 		}
 	}

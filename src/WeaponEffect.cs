@@ -189,7 +189,7 @@ public class WeaponEffect : MonoBehaviour
 		
 		if(currentFade>0)
 		{
-			currentFade-=1*Time.deltaTime;
+			currentFade-=Time.deltaTime;
 		}
 		
 		if(currentFade<=0)
