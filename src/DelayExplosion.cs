@@ -30,31 +30,31 @@ public class DelayExplosion : MonoBehaviour {
 	void Explode()
 	{
 		// Collects every collider on thisMask within rayRadius of the fuse position.
-		Collider[] rh = Physics.OverlapSphere(transform.position, rayRadius, thisMask);
-		foreach(Collider r in rh)
+		Collider[] colliders = Physics.OverlapSphere(transform.position, rayRadius, thisMask);
+		foreach(Collider col in colliders)
 		{
-			if(r.collider)
+			if(col)
 			{
-				if(r.collider.CompareTag("Flesh"))
+				if(col.CompareTag("Flesh"))
 				{
 				// Flesh gets the fixed 120 damage and an impulse away from the blast. The same
 				// force is also passed to RagdollPart receivers.
-				r.collider.SendMessageUpwards("Damage", 120, SendMessageOptions.DontRequireReceiver);
-				if(r.rigidbody)				
+				col.SendMessageUpwards("Damage", 120, SendMessageOptions.DontRequireReceiver);
+				if(col.rigidbody)				
 				{					
-					Vector3 dir = r.transform.position - transform.position;
-					Vector3 point = r.ClosestPointOnBounds(transform.position);
-					r.collider.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, point, ForceMode.Impulse);
-					r.collider.SendMessage("SendPos", point, SendMessageOptions.DontRequireReceiver);
-					r.collider.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
+					Vector3 dir = col.transform.position - transform.position;
+					Vector3 point = col.ClosestPointOnBounds(transform.position);
+					col.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, point, ForceMode.Impulse);
+					col.SendMessage("SendPos", point, SendMessageOptions.DontRequireReceiver);
+					col.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
 					Destroy(gameObject);
 				}
 				}
 				else
 				{
-				if(r.rigidbody)
+				if(col.rigidbody)
 					{
-					r.rigidbody.AddExplosionForce(explosiveForce, transform.position, rayRadius, upwardsForce, ForceMode.Impulse);
+					col.rigidbody.AddExplosionForce(explosiveForce, transform.position, rayRadius, upwardsForce, ForceMode.Impulse);
 					Destroy(gameObject);
 					}
 				}
