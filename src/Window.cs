@@ -36,12 +36,12 @@ public class Window : MonoBehaviour {
 				// here matches windowMaxHealth.
 				if(!planksOut.Contains(tempPlank))
 				{
-				windowHealth += 100;
+				windowHealth += tempHealthAdd;
 				planksOut.Add(tempPlank);
 				}
 		}
 		// For example, 3 spawn points give a maximum of 300.
-		windowMaxHealth = planksSpawn.Length * 100;	
+		windowMaxHealth = planksSpawn.Length * tempHealthAdd;	
 		repairRateReset = repairRate;
 			
 	}
@@ -102,8 +102,8 @@ public class Window : MonoBehaviour {
 				else if(!planksOut.Contains(tempPlankOut))
 				{
 					// Refills the per-plank pool so further damage goes to this new plank.
-					tempHealth = 100;					
-					windowHealth += 100;				
+					tempHealth = tempHealthAdd;					
+					windowHealth += tempHealthAdd;				
 					tempPlankOut.transform.parent = myTransform;
 					tempRepairHealth = 0;
 					planksOut.Add(tempPlankOut);			
