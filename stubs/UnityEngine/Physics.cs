@@ -199,16 +199,16 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> inside = new HashSet<(Collider, Collider)>();
 
-		internal static List<Collider> Solid() { return GameObject.Live<Collider>().Where(c => c.enabled && !c.isTrigger).ToList(); }
+		// Enabled, non-trigger colliders on a layer in the mask (every layer by default).
+		internal static List<Collider> Solid(int mask = ~0) { return GameObject.Live<Collider>().Where(c => c.enabled && !c.isTrigger && (mask >> c.gameObject.layer & 1) != 0).ToList(); }
 
 		// The nearest solid collider on a layer in the mask, not one the ray starts inside.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask)
 		{
 			hit = default(RaycastHit);
 			Vector3 d = direction.normalized;
-			foreach (Collider c in Solid())
+			foreach (Collider c in Solid(mask))
 			{
-				if ((mask >> c.gameObject.layer & 1) == 0) continue;
 				var box = c.Box();
 				float near = 0, far = distance;
 				int axis = -1;
@@ -235,7 +235,7 @@ namespace UnityEngine
 		// Every solid collider on a layer in the mask whose box lies within radius of position.
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int mask)
 		{
-			return Solid().Where(c => (mask >> c.gameObject.layer & 1) != 0 && (c.ClosestPointOnBounds(position) - position).magnitude <= radius).ToArray();
+			return Solid(mask).Where(c => (c.ClosestPointOnBounds(position) - position).magnitude <= radius).ToArray();
 		}
 
 		// The physics step: bodies move, then triggers that start or stop overlapping a body or a
