@@ -33,30 +33,27 @@ public class DelayExplosion : MonoBehaviour {
 		Collider[] colliders = Physics.OverlapSphere(transform.position, rayRadius, thisMask);
 		foreach(Collider col in colliders)
 		{
-			if(col)
+			if(col.CompareTag("Flesh"))
 			{
-				if(col.CompareTag("Flesh"))
+			// Flesh gets the fixed 120 damage and an impulse away from the blast. The same
+			// force is also passed to RagdollPart receivers.
+			col.SendMessageUpwards("Damage", 120, SendMessageOptions.DontRequireReceiver);
+			if(col.rigidbody)				
+			{					
+				Vector3 dir = col.transform.position - transform.position;
+				Vector3 point = col.ClosestPointOnBounds(transform.position);
+				col.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, point, ForceMode.Impulse);
+				col.SendMessage("SendPos", point, SendMessageOptions.DontRequireReceiver);
+				col.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
+				Destroy(gameObject);
+			}
+			}
+			else
+			{
+			if(col.rigidbody)
 				{
-				// Flesh gets the fixed 120 damage and an impulse away from the blast. The same
-				// force is also passed to RagdollPart receivers.
-				col.SendMessageUpwards("Damage", 120, SendMessageOptions.DontRequireReceiver);
-				if(col.rigidbody)				
-				{					
-					Vector3 dir = col.transform.position - transform.position;
-					Vector3 point = col.ClosestPointOnBounds(transform.position);
-					col.rigidbody.AddForceAtPosition(dir.normalized * fleshForce, point, ForceMode.Impulse);
-					col.SendMessage("SendPos", point, SendMessageOptions.DontRequireReceiver);
-					col.SendMessage("SendForce", dir.normalized* fleshForce, SendMessageOptions.DontRequireReceiver);
-					Destroy(gameObject);
-				}
-				}
-				else
-				{
-				if(col.rigidbody)
-					{
-					col.rigidbody.AddExplosionForce(explosiveForce, transform.position, rayRadius, upwardsForce, ForceMode.Impulse);
-					Destroy(gameObject);
-					}
+				col.rigidbody.AddExplosionForce(explosiveForce, transform.position, rayRadius, upwardsForce, ForceMode.Impulse);
+				Destroy(gameObject);
 				}
 			}
 		}
